@@ -63,8 +63,8 @@ public static class Scenes
         BrickSO bomb = new BrickSO { Prefab = bombPrefab, Color = new Color(0, 0, 0), Hits = 1 };
         new GameObject("LevelManager").AddComponent<LevelManager>().Levels = new[]
         {
-            Level("Level 1", (plain, -4, 3, false), (strong, 0, 3, false), (plain, 4, 3, false), (plain, -3, 1.5f, true)),
-            Level("Level 2", (plain, -4, 3, false), (bomb, 0, 3, false), (strong, 4, 3, false), (plain, 3, 1.5f, true))
+            Level("Level 1", (plain, -4, 4, false), (strong, 0, 4, false), (plain, 4, 4, false), (plain, -3, 2.5f, true)),
+            Level("Level 2", (plain, -4, 4, false), (bomb, 0, 4, false), (strong, 4, 4, false), (plain, 3, 2.5f, true))
         };
         new GameObject("SpawnManager").AddComponent<SpawnManager>();
         new GameObject("SceneChanger").AddComponent<SceneChanger>();

@@ -80,7 +80,7 @@ public class JobTests
     [Fact]
     public void BallKeepsItsSpeedTurnsAStraightPathAndLeavesThePaddleEdgeAtFortyFive()
     {
-        Run("click", "wait 1.2");
+        Run("click", "wait 1.4");
         Assert.Equal(5, Math.Sqrt(Velocity.x * Velocity.x + Velocity.y * Velocity.y), 3);
         Assert.InRange(Math.Atan2(Math.Abs(Velocity.x), -Velocity.y) * 180 / Math.PI, 15, 25);
         Fly(new Vector3(Paddle.position.x + 1, -3.5f), -5);
