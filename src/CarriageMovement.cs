@@ -16,6 +16,7 @@ public class CarriageMovement : SoundController
     public float transitionSpeed = 1f;
 
     private Vector3 originalScale;
+    private int extensions;
 
     private float screenLeftLimit => Camera.main.ScreenToWorldPoint(new Vector3(0, 0, 0)).x;
     private float screenRightLimit => Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x;
@@ -75,6 +76,7 @@ public class CarriageMovement : SoundController
 
     private IEnumerator HandleExtensionBonus()
     {
+        extensions++;
         float targetScaleX = originalScale.x * extensionMultiplier;
 
         // Lerp only approaches its target, so the loop stops within 0.01 and then snaps to the
@@ -91,14 +93,19 @@ public class CarriageMovement : SoundController
         // Bonuses caught together each run their own coroutine, so their timers overlap.
         yield return new WaitForSeconds(duration);
 
-        while (transform.localScale.x > originalScale.x + 0.01f)
+        // A bonus caught while shrinking takes the paddle over, so the two loops don't fight.
+        int caught = extensions;
+        while (caught == extensions && transform.localScale.x > originalScale.x + 0.01f)
         {
             float newScaleX = Mathf.Lerp(transform.localScale.x, originalScale.x, transitionSpeed * Time.deltaTime);
             transform.localScale = new Vector3(newScaleX, originalScale.y, originalScale.z);
             yield return null;
         }
 
-        transform.localScale = originalScale;
+        if (caught == extensions)
+        {
+            transform.localScale = originalScale;
+        }
     }
 
 

@@ -162,6 +162,8 @@ public class JobTests
         Drop(2, 0);
         Run("wait 10");
         Assert.Equal(3, Paddle.GetComponent<Collider2D>().bounds.size.x, 3);
+        Run("wait 15");
+        Drop(2, 0);
         Run("wait 30");
         Assert.Equal(2, Paddle.GetComponent<Collider2D>().bounds.size.x, 3);
     }
