@@ -9,13 +9,13 @@ using Random = UnityEngine.Random;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test for each job of the game and the rules they rest on, played through the example's scenes.
+/// One test for each feature of the game and the rules they rest on, played through the example's scenes.
 /// </summary>
-public class JobTests
+public class GameTests
 {
     private readonly StringWriter printed = new StringWriter();
 
-    public JobTests()
+    public GameTests()
     {
         Console.SetOut(printed);
         Time.timeScale = 1;
